@@ -27,7 +27,7 @@ public class EnBase : MonoBehaviour
 		{
 			enabled = true;
 			Revealed = true;		
-			StartCoroutine(SearchTarget());
+			StartCoroutine("SearchTarget");
 		}
 	}
 

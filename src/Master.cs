@@ -1,0 +1,4 @@
+public static class Master
+{
+	public static eGameState GameState;
+}

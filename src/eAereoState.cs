@@ -1,0 +1,6 @@
+public enum eAereoState
+{
+	INVOLO,
+	ATTERRATOHANGAR,
+	AMMARATO
+}
