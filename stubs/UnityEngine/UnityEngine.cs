@@ -318,9 +318,9 @@ namespace UnityEngine
 		private N.Vector3 localPosition;
 		private N.Quaternion localRotation = N.Quaternion.Identity;
 
-		private N.Vector3 World { get { return parentValue is null ? localPosition : parentValue.World + N.Vector3.Transform(localPosition, parentValue.Turn); } }
+		private N.Vector3 WorldPosition { get { return parentValue is null ? localPosition : parentValue.WorldPosition + N.Vector3.Transform(localPosition, parentValue.WorldRotation); } }
 
-		private N.Quaternion Turn { get { return parentValue is null ? localRotation : parentValue.Turn * localRotation; } }
+		private N.Quaternion WorldRotation { get { return parentValue is null ? localRotation : parentValue.WorldRotation * localRotation; } }
 
 		/// <summary>Setting it keeps the world pose.</summary>
 		public Transform parent
@@ -341,19 +341,19 @@ namespace UnityEngine
 
 		public Vector3 position
 		{
-			get { return new Vector3(World); }
-			set { localPosition = parentValue is null ? value.n : N.Vector3.Transform(value.n - parentValue.World, N.Quaternion.Inverse(parentValue.Turn)); }
+			get { return new Vector3(WorldPosition); }
+			set { localPosition = parentValue is null ? value.n : N.Vector3.Transform(value.n - parentValue.WorldPosition, N.Quaternion.Inverse(parentValue.WorldRotation)); }
 		}
 
 		public Quaternion rotation
 		{
-			get { return new Quaternion(Turn); }
-			set { localRotation = parentValue is null ? value.q : N.Quaternion.Inverse(parentValue.Turn) * value.q; }
+			get { return new Quaternion(WorldRotation); }
+			set { localRotation = parentValue is null ? value.q : N.Quaternion.Inverse(parentValue.WorldRotation) * value.q; }
 		}
 
 		public Vector3 eulerAngles
 		{
-			get { return Quaternion.Angles(Turn); }
+			get { return Quaternion.Angles(WorldRotation); }
 			set { rotation = new Quaternion(Quaternion.Rotation(value)); }
 		}
 
@@ -363,9 +363,9 @@ namespace UnityEngine
 			set { localRotation = Quaternion.Rotation(value); }
 		}
 
-		public Vector3 forward { get { return new Vector3(N.Vector3.Transform(N.Vector3.UnitZ, Turn)); } }
+		public Vector3 forward { get { return new Vector3(N.Vector3.Transform(N.Vector3.UnitZ, WorldRotation)); } }
 
-		public Vector3 up { get { return new Vector3(N.Vector3.Transform(N.Vector3.UnitY, Turn)); } }
+		public Vector3 up { get { return new Vector3(N.Vector3.Transform(N.Vector3.UnitY, WorldRotation)); } }
 
 		public Transform GetChild(int index)
 		{
@@ -374,13 +374,13 @@ namespace UnityEngine
 
 		public Vector3 InverseTransformPoint(Vector3 position)
 		{
-			return new Vector3(N.Vector3.Transform(position.n - World, N.Quaternion.Inverse(Turn)));
+			return new Vector3(N.Vector3.Transform(position.n - WorldPosition, N.Quaternion.Inverse(WorldRotation)));
 		}
 
 		public void Rotate(Vector3 axis, float angle, Space relativeTo)
 		{
 			N.Quaternion turn = N.Quaternion.CreateFromAxisAngle(N.Vector3.Normalize(axis.n), angle / Mathf.Rad2Deg);
-			rotation = new Quaternion(relativeTo == Space.Self ? Turn * turn : turn * Turn);
+			rotation = new Quaternion(relativeTo == Space.Self ? WorldRotation * turn : turn * WorldRotation);
 		}
 	}
 
