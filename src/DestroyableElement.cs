@@ -88,7 +88,7 @@ public class DestroyableElement : MonoBehaviour
 		
 		if (!string.IsNullOrEmpty(ExplosionName))
 		{
-			goExplosion = (GameObject) Instantiate (Resources.Load("Explosions/" + ExplosionName), ExplosionCenter.transform.position, Quaternion.identity);
+			goExplosion = (GameObject) Instantiate (Resources.Load("Explosions/" + ExplosionName), (ExplosionCenter != null ? ExplosionCenter.transform : transform).position, Quaternion.identity);
 			goExplosion.transform.parent = transform;
 		}
 		

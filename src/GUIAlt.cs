@@ -58,7 +58,9 @@ public class GUIAlt : MonoBehaviour
 
 	System.Collections.IEnumerator updateValueGuiText() {
 		while(true){
-			GetComponent<GUIText>().text = string.Format("{0:#,##0}",StateManager.ActiveStateManager.Altitude/0.3048f);
+			if(StateManager.ActiveStateManager!=null){
+				GetComponent<GUIText>().text = string.Format("{0:#,##0}",StateManager.ActiveStateManager.Altitude/0.3048f);
+			}
 			yield return new WaitForSeconds(0.5f);
 		}
 	}

@@ -10,10 +10,11 @@ public class TimeDestroyer : MonoBehaviour {
 
 	void FixedUpdate () {
 
-		// Destroy is deferred to end of frame, so Destroyed fires and Delay keeps decrementing
-		// until then.
+		// Destroy is deferred to end of frame; disabling stops the fixed steps left in this frame
+		// from firing Destroyed again.
 		if(Delay <= 0f){
 			Destroy(this.gameObject);
+			enabled = false;
 			if(Destroyed!=null){
 				Destroyed();
 			}

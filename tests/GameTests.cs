@@ -94,7 +94,8 @@ public class GameTests : System.IDisposable
 	[Fact]
 	public void ElementFallsOnTheHitThatEndsItsHealth()
 	{
-		DestroyableElement element = Target(Vector3.zero, 2).DestroyableElements[0];
+		DestroyableElement[] elements = Target(Vector3.zero, 3).DestroyableElements;
+		DestroyableElement element = elements[0];
 		GameObject intact = Add("Intact", Vector3.zero, element.gameObject);
 		GameObject debris = Add("Debris", new Vector3(0, 0, 10), element.gameObject);
 		Rigidbody body = debris.AddComponent<Rigidbody>();
@@ -103,12 +104,14 @@ public class GameTests : System.IDisposable
 		element.DestroyedGameObjects = new[] { debris };
 		element.ExplosionName = "Explosion";
 		element.ExplosionCenter = Add("Center", Vector3.zero, element.gameObject);
+		elements[1].ExplosionName = "Explosion";
 		root.SetActive(true);
 
 		Assert.False(element.Hit(5));
 		Engine.Frame(0.02f);
 		Assert.True(element.GetComponent<Collider>().enabled);
 		Assert.True(element.Hit(15));
+		elements[1].DestroyTarget(0);
 		Engine.Frame(0.02f);
 		Assert.False(element.GetComponent<Collider>().enabled);
 		Assert.True(intact == null);
@@ -116,10 +119,11 @@ public class GameTests : System.IDisposable
 		Assert.False(body.isKinematic);
 		Assert.True(body.velocity.z > 0 && body.velocity.x == 0 && body.velocity.y == 0);
 		Assert.Contains(element.GetComponentsInChildren<Transform>(), t => t.name == "Explosion(Clone)");
+		Assert.Contains(elements[1].GetComponentsInChildren<Transform>(), t => t.name == "Explosion(Clone)");
 		Play(4.9f);
 		Assert.False(element == null);
 		Play(0.2f);
-		Assert.True(element == null);
+		Assert.True(element == null && elements[1] == null);
 	}
 
 	[Fact]
@@ -207,18 +211,20 @@ public class GameTests : System.IDisposable
 	public void AltimeterShowsFeetAndFollowsTheClimb()
 	{
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		// The HUD is enabled before any aircraft exists.
+		StateManager.ActiveStateManager = null;
+		GUIText hud = Add("Hud", Vector3.zero).AddComponent<GUIText>();
+		hud.gameObject.AddComponent<GUIAlt>();
 		StateManager player = Aircraft(new Vector3(0, 1000, 0));
 		TextMesh mesh = Add("Altimeter", Vector3.zero).AddComponent<TextMesh>();
 		mesh.gameObject.AddComponent<GUIAlt>();
-		GUIText hud = Add("Hud", Vector3.zero).AddComponent<GUIText>();
-		hud.gameObject.AddComponent<GUIAlt>();
 		root.SetActive(true);
 
 		Assert.Equal("3281", mesh.text);
-		Assert.Equal("3,281", hud.text);
 		player.transform.position = new Vector3(0, 2000, 0);
 		Play(0.5f);
 		Assert.Equal("6562", mesh.text);
+		Assert.Equal("6,562", hud.text);
 	}
 
 	[Fact]
