@@ -104,7 +104,7 @@ public class Jet : MonoBehaviour
 			
 
 			// Velocity is overwritten every step, so physics forces do not carry over.
-			currentSpeed = (float)Mathf.Lerp((float)currentSpeed, (float)targetSpeed, Time.deltaTime * SpeedFactor);			
+			currentSpeed = Mathf.Lerp(currentSpeed, targetSpeed, Time.deltaTime * SpeedFactor);			
 			MainTransform.GetComponent<Rigidbody>().velocity = MainTransform.forward * currentSpeed;
 		}
 		else

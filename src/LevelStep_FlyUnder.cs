@@ -18,10 +18,10 @@ public class LevelStep_FlyUnder : LevelStep
     {
         // The check waits until the timer goes below zero, so it runs about six seconds after
         // Start, then acts once per frame until the level moves on.
-        if ((double) this.timeLeft < 0.0)
+        if (this.timeLeft < 0.0f)
         {
             // Strictly below AltLimit passes; flying exactly at the limit counts as seen.
-            if ((double) Level.ActiveLevel.ActiveAircraft.Altitude < (double) this.AltLimit)
+            if (Level.ActiveLevel.ActiveAircraft.Altitude < this.AltLimit)
             {
                 this.Accomplished = true;
                 Level.ActiveLevel.NextStep();
