@@ -4,10 +4,6 @@ public class LevelStep_FlyUnder : LevelStep
 {
     private float timeLeft = 0.0f;
 
-    public LevelStep_FlyUnder()
-    {
-    }
-
     public override void Start()
     {
         base.Start();

@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class LevelStep_LandingHangar : LevelStep
 {
-    public LevelStep_LandingHangar()
-    {
-    }
-
     public override void Start()
     {
         base.Start();

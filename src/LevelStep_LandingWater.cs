@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class LevelStep_LandingWater : LevelStep
 {
-    public LevelStep_LandingWater()
-    {
-    }
-
     public override void Start()
     {
         base.Start();
